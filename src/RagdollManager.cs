@@ -13,14 +13,13 @@ public class RagdollManager : MonoBehaviour
         {
             ragdollObject=gameObject;
         }
-        // Rigidbodies come from every descendant, but colliders only from direct children of
-        // ragdollObject, so deeper colliders are never toggled.
+        // Rigidbodies and colliders come from every descendant, but not ragdollObject's own collider
+        // (Kill turns that one off so the player can stand close).
         rigidbodies = ragdollObject.GetComponentsInChildren<Rigidbody>();
         colliders = new List<Collider>();
-        foreach (Transform child in ragdollObject.transform)
+        foreach (Collider colliderInChildren in ragdollObject.GetComponentsInChildren<Collider>())
         {
-            Collider colliderInChildren = child.GetComponent<Collider>();
-            if(colliderInChildren != null)
+            if(colliderInChildren.gameObject != ragdollObject)
             {
                 colliders.Add(colliderInChildren);
             }

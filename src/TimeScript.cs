@@ -36,6 +36,9 @@ public class TimeScript : MonoBehaviour
             InternalHours++;
             Minutes = 0;
         }
+        if(Hours == 12){
+            AMPM = "PM";
+        }
         if(Hours == 13){
             Hours = 1;
             Minutes = 0;
@@ -43,11 +46,11 @@ public class TimeScript : MonoBehaviour
         }
     }
     void TextUpdate(){
-        HourText.text = Hours + ":" + MinuteString + " " + AMPM;
         if(Minutes < 10){
             MinuteString = "0" + Minutes;
         }else{
             MinuteString = "" + Minutes;
         }
+        HourText.text = Hours + ":" + MinuteString + " " + AMPM;
     }
 }

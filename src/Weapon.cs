@@ -4,8 +4,8 @@ using ControlFreak2;
 using ControlFreak2.Internal;
 
 /// <summary>
-/// Each flag in Knife, BaseballBat, Scythe and Strangle selects which grab and drop pair Update
-/// runs; Katana and Saw have no branch, so a weapon with only those set never responds to input.
+/// Each flag in Knife, BaseballBat, Scythe, Strangle, Katana and Saw selects which grab and drop
+/// pair Update runs.
 /// </summary>
 public class Weapon : MonoBehaviour
 {
@@ -71,18 +71,37 @@ public class Weapon : MonoBehaviour
         else if (Equipped && CF2Input.GetKeyDown(DropKey) && Strangle)
         {
             DropWeaponStrangulation();
+            return;
+        }
+        if (!Equipped && distance < 0.5f && CF2Input.GetKeyDown(GrabKey) && Katana)
+        {
+            GrabWeaponKatana();
+            return;
+        }
+        else if (Equipped && CF2Input.GetKeyDown(DropKey) && Katana)
+        {
+            DropWeaponKatana();
+            return;
+        }
+        if (!Equipped && distance < 0.5f && CF2Input.GetKeyDown(GrabKey) && Saw)
+        {
+            GrabWeaponSaw();
+            return;
+        }
+        else if (Equipped && CF2Input.GetKeyDown(DropKey) && Saw)
+        {
+            DropWeaponSaw();
         }
     }
     public void GrabWeaponKnife()
     {
-        // Knife grab sets the tracker flag but calls no tracker action, unlike the bat, scythe and
-        // strangle grabs.
         CWT.Knife = true;
         CWT.MyCurrentWeapon = this;
         // The body goes kinematic before parenting so physics stops moving the weapon once it
         // follows the hand.
         WeaponRB.isKinematic = true;
         Equipped = true;
+        CWT.KnifeAct();
         transform.parent = ItemPos;
         // Zeroing local position and rotation snaps the weapon onto ItemPos, so ItemPos alone sets
         // the grip offset.
@@ -175,6 +194,56 @@ public class Weapon : MonoBehaviour
         PlayerAnimation.Blend("f02_fist_00");
     }
     public void DropWeaponStrangulation()
+    {
+        CWT.NullAct();
+        CWT.MyCurrentWeapon = null;
+        WeaponRB.isKinematic = false;
+        Equipped = false;
+        transform.parent = null;
+
+        PlayerAnimation.Stop("f02_fist_00");
+    }
+    public void GrabWeaponKatana()
+    {
+        CWT.Katana = true;
+        CWT.MyCurrentWeapon = this;
+        WeaponRB.isKinematic = true;
+        Equipped = true;
+        CWT.KatanaAct();
+        transform.parent = ItemPos;
+        transform.localPosition = Vector3.zero;
+        transform.localEulerAngles = Vector3.zero;
+        WeaponPickUpSound.Play();
+        PlayerAnimation["f02_fist_00"].layer = 5;
+        PlayerAnimation["f02_fist_00"].AddMixingTransform(MyHand);
+        PlayerAnimation.Blend("f02_fist_00");
+    }
+    public void DropWeaponKatana()
+    {
+        CWT.NullAct();
+        CWT.MyCurrentWeapon = null;
+        WeaponRB.isKinematic = false;
+        Equipped = false;
+        transform.parent = null;
+
+        PlayerAnimation.Stop("f02_fist_00");
+    }
+    public void GrabWeaponSaw()
+    {
+        CWT.Saw = true;
+        CWT.MyCurrentWeapon = this;
+        WeaponRB.isKinematic = true;
+        Equipped = true;
+        CWT.SawAct();
+        transform.parent = ItemPos;
+        transform.localPosition = Vector3.zero;
+        transform.localEulerAngles = Vector3.zero;
+        WeaponPickUpSound.Play();
+        PlayerAnimation["f02_fist_00"].layer = 5;
+        PlayerAnimation["f02_fist_00"].AddMixingTransform(MyHand);
+        PlayerAnimation.Blend("f02_fist_00");
+    }
+    public void DropWeaponSaw()
     {
         CWT.NullAct();
         CWT.MyCurrentWeapon = null;
