@@ -431,7 +431,7 @@ public class AttackScript : MonoBehaviour
             BehindPlayer = false;
         }
 
-        if (CurWepTra.Knife && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true)
+        if (CurWepTra.Knife && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true && PBool.Murdering == false)
 
         {
             if (BehindPlayer == true)
@@ -444,7 +444,7 @@ public class AttackScript : MonoBehaviour
             }
 
         }
-        if (CurWepTra.Scythe && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true)
+        if (CurWepTra.Scythe && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true && PBool.Murdering == false)
 
         {
             if (BehindPlayer == true)
@@ -457,7 +457,7 @@ public class AttackScript : MonoBehaviour
             }
         }
 
-        if (CurWepTra.BaseballBat && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true)
+        if (CurWepTra.BaseballBat && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true && PBool.Murdering == false)
 
         {
             if (BehindPlayer == true)
@@ -470,7 +470,7 @@ public class AttackScript : MonoBehaviour
             }
         }
 
-        if (CurWepTra.Strangle && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true && BehindPlayer == true)
+        if (CurWepTra.Strangle && CanKill == true && CF2Input.GetKeyUp(KeyCode.F) && Alive == true && PBool.Murdering == false && BehindPlayer == true)
 
         {
             StartCoroutine(StealthAttackStrangulation());

@@ -24,7 +24,7 @@ public class CarryCorpse : MonoBehaviour
 
     void Update()
     {
-        if(Vector3.Distance(_player.transform.position, transform.position) <= pickUpDistance && !_beingCarried && ControlFreak2.CF2Input.GetKeyDown(KeyCode.R))
+        if(Vector3.Distance(_player.transform.position, transform.position) <= pickUpDistance && !_beingCarried && !pb.CarryingCorpse && ControlFreak2.CF2Input.GetKeyDown(KeyCode.R))
         {
             _beingCarried = true;
             pb.CarryingCorpse = true;

@@ -127,15 +127,16 @@ public class Kill : MonoBehaviour
         float angle = Vector3.Angle((ThePlayer.transform.position - transform.position), transform.forward); //Gets the angle between the player and NPC
         BehindPlayer = Mathf.Abs(angle) > 130;
 
-        if (CurWepTra.MyCurrentWeapon != null && ControlFreak2.CF2Input.GetKeyDown(KeyCode.F) && Vector3.Distance(transform.position, ThePlayer.transform.position) < DistanceThreshold && Alive == true && PB.Laughing == false)
+        if (CurWepTra.MyCurrentWeapon != null && ControlFreak2.CF2Input.GetKeyDown(KeyCode.F) && Vector3.Distance(transform.position, ThePlayer.transform.position) < DistanceThreshold && Alive == true && PB.Laughing == false && PB.Murdering == false)
         {
             GetComponent<Reaction>().enabled = false; //in case NPCs are scared AI, this prevents the NPC from running
             GetComponent<ConeOfVision>().enabled = false; //prevent NPC from reacting to player murdering
 
             StartCoroutine(Killing());
             // Cleared in the same frame so the next Update cannot start a second Killing
-            // coroutine.
+            // coroutine, on this NPC or on any other in reach.
             Alive = false; //No longer a live
+            PB.Murdering = true;
             Hips.layer = 9;
             Head.layer = 9;
             Spine3.layer = 9;

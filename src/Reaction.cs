@@ -14,6 +14,7 @@ public class Reaction : MonoBehaviour
     public Transform _player;
     public float ReactionTimer;
     public Transform RunAwaySpot;
+    bool _reacting;
     void Start()
     {
         
@@ -21,7 +22,7 @@ public class Reaction : MonoBehaviour
 
     void Update()
     {
-        if(_playerbools.Murdering == true && _COF.canSeePlayer == true)
+        if(_playerbools.Murdering == true && _COF.canSeePlayer == true && _reacting == false)
         {
             // Agent and Pathfinding are stopped here so the NPC freezes in the same frame it sees
             // the player.
@@ -30,7 +31,7 @@ public class Reaction : MonoBehaviour
             GetComponent<Pathfinding>().enabled = false;
             StartCoroutine(MurderReaction());
         }
-        if(_playerbools.CarryingCorpse == true && _COF.canSeePlayer == true)
+        if(_playerbools.CarryingCorpse == true && _COF.canSeePlayer == true && _reacting == false)
         {
             GetComponent<NavMeshAgent>().speed = 0;
             GetComponent<NavMeshAgent>().enabled = false;
@@ -45,6 +46,7 @@ public class Reaction : MonoBehaviour
     /// </summary>
     IEnumerator MurderReaction()
     {
+        _reacting = true;
         GetComponent<NavMeshAgent>().enabled = false;
         GetComponent<Pathfinding>().enabled = false;
         GetComponent<Animation>().Play(ScaredReactionClip.name);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,13 +12,15 @@ using Xunit;
 public class JobTests
 {
     // The README's lines: walk to the knife, take it, walk to the classmate and kill it.
-    public static Scene KilledClassmate()
+    public static Scene KilledClassmate(Action<Scene> beforeKill = null)
     {
         Scene s = Scene.Build();
-        foreach (string line in new[] { "W 1", "E", "W 1.5", "F" })
+        foreach (string line in new[] { "W 1", "E", "W 1.5" })
         {
             s.Run(line);
         }
+        beforeKill?.Invoke(s);
+        s.Run("F");
         s.Frame();
         return s;
     }
@@ -94,6 +97,27 @@ public class JobTests
         Assert.Equal("80%", s.Player.GetComponent<Sanity>().sanityindicator.text);
         Assert.True(s.Classmate.GetComponent<CarryCorpse>().enabled);
         Assert.False(kill.enabled);
+
+        // With the witness (given a knife kill too) and the rival also in reach, one press kills
+        // the classmate alone.
+        s = KilledClassmate(m =>
+        {
+            Kill second = m.Witness.AddComponent<Kill>();
+            foreach (FieldInfo field in typeof(Kill).GetFields())
+            {
+                field.SetValue(second, field.GetValue(m.Classmate.GetComponent<Kill>()));
+            }
+            second.RM = m.Witness.GetComponent<RagdollManager>();
+            foreach (GameObject npc in new[] { m.Witness, m.Rival })
+            {
+                npc.transform.position = npc.GetComponent<Pathfinding>().Destination.position = new Vector3(npc == m.Rival ? 0.3f : -0.3f, 0, 2.2f);
+            }
+        });
+        s.Run("2.1");
+        Assert.False(s.Classmate.GetComponent<Kill>().Alive);
+        Assert.True(s.Witness.GetComponent<Kill>().Alive);
+        Assert.True(s.Rival.GetComponent<AttackScript>().Alive);
+        Assert.Equal("80%", s.Player.GetComponent<Sanity>().sanityindicator.text);
     }
 
     [Fact]
@@ -134,6 +158,15 @@ public class JobTests
         Assert.Null(s.Classmate.transform.parent);
         Assert.Equal(new[] { "f02_idleShort_00", "f02_walk_00", "f02_sprint_00" }, new[] { p.IdleAnim, p.WalkAnim, p.SprintAnim });
         Assert.Equal("ragdoll", Scene.Clips(s.Classmate));
+
+        // Carrying the classmate again, R beside the rival's body leaves that body where it lies.
+        foreach (string line in new[] { "R", "D 3", "W 1.1", "F", "4.1", "R" })
+        {
+            s.Run(line);
+        }
+        Assert.Equal("ragdoll", Scene.Clips(s.Rival));
+        Assert.Same(s.Player.transform, s.Classmate.transform.parent);
+        Assert.Null(s.Rival.transform.parent);
     }
 
     [Fact]
@@ -182,6 +215,12 @@ public class JobTests
         Assert.Equal("f02_run_00", Scene.Clips(s.Witness));
         s.Run("2");
         Assert.Equal(s.Exit.transform.position, s.Witness.transform.position);
+
+        // A medium-sanity kill lasts 4 s; the witness still runs once its 2 s scare is over.
+        s = KilledClassmate(m => m.Player.GetComponent<Sanity>().sanitynumber = 60);
+        s.Run("2.5");
+        Assert.True(s.Player.GetComponent<PlayerBools>().Murdering);
+        Assert.Equal("f02_run_00", Scene.Clips(s.Witness));
     }
 
     [Fact]
