@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on, through the example's scene.</summary>
+/// <summary>The rules that the game rests on, through the example's scene.</summary>
 public class RuleTests
 {
     static Scene Armed(string weapon, Vector3 stand)
@@ -80,7 +80,7 @@ public class RuleTests
     [Fact]
     public void NoPickUpBeyondPickUpDistance()
     {
-        Scene s = JobTests.KilledClassmate();
+        Scene s = GameTests.KilledClassmate();
         s.Run("2.1");
         s.Player.transform.position = s.Classmate.transform.position - new Vector3(0, 0, 2.1f);
         s.Run("R");
@@ -94,7 +94,7 @@ public class RuleTests
     [InlineData("f02_carryRunA_00", "f02_carryRunB_00", KeyCode.W, KeyCode.LeftShift)]
     public void EachMovementPlaysItsCarryClip(string playerClip, string corpseClip, params KeyCode[] keys)
     {
-        Scene s = JobTests.KilledClassmate();
+        Scene s = GameTests.KilledClassmate();
         s.Run("2.1");
         s.Run("R");
         s.Frame(keys);

@@ -8,8 +8,8 @@ using Xunit;
 // The engine stand-in keeps one scene, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test for each job of the game, through the example's scene and keys.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, through the example's scene and keys.</summary>
+public class GameTests
 {
     // The README's lines: walk to the knife, take it, walk to the classmate and kill it.
     public static Scene KilledClassmate(Action<Scene> beforeKill = null)
